@@ -376,9 +376,9 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; private set; }
+        public static int width { get; private set; } = 1920;
 
-        public static int height { get; private set; }
+        public static int height { get; private set; } = 1080;
 
         public static void SetResolution(int width, int height, bool fullscreen)
         {
