@@ -59,8 +59,8 @@ public class BeamSplitter : BaseUsableObject
         yield return new WaitForSeconds(.21f);
 
         canvas.SetActive(false);
-        // Clearing the handle lets the next turn-off start a fresh timer.
-        waitTimer = null;
+        // The handle stays set until the splitter turns back on, so the timer does not restart
+        // while it is off, and turning on shows the label again.
     }
 
     //INTERFACE

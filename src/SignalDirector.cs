@@ -169,7 +169,6 @@ public class SignalDirector : BaseUsableObject
         yield return new WaitForSeconds(.21f);
 
         canvas.SetActive(false);
-        waitTimer = null;
     }
 
     //INTERFACE

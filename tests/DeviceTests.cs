@@ -128,6 +128,7 @@ public class DeviceTests : World
 
         splitter.Activate();
         Frames(1);
+        Assert.True(label.activeSelf);
         splitter.Deactivate();
         Frames(2);
         splitter.Activate();
@@ -147,6 +148,10 @@ public class DeviceTests : World
         Assert.False(director.canvas.activeSelf);
         Assert.True(child.activeSelf);
         Assert.NotNull(child.transform.parent);
+
+        director.AddMe(child);
+        Frames(1);
+        Assert.True(director.canvas.activeSelf);
     }
 
     [Fact]
