@@ -59,11 +59,11 @@ public class SignalDirector : BaseUsableObject
                 //Raycasts out in the forward direction of the raycast object defined
                 if (Physics.Raycast(rayCastObject.transform.position, rayCastObject.transform.forward, out hit, 100f))
                 {
-                    //When it hits an object, the distance to the hit point is stored in num
-                    float num = Vector3.Distance(rayCastObject.transform.position, hit.point);
+                    //When it hits an object, the distance to the hit point is stored
+                    float distance = Vector3.Distance(rayCastObject.transform.position, hit.point);
 
                     //The LineRenderer is changed so that it only reflects the distance between the laser and the first object it hits
-                    lineRend.SetPosition(1, new Vector3(0, 0, num));
+                    lineRend.SetPosition(1, new Vector3(0, 0, distance));
 
 
 
