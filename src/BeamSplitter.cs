@@ -166,16 +166,16 @@ public class BeamSplitter : BaseUsableObject
     {
         float i = 0;
 
-        // The starting material is captured once, so each frame blends from the same start instead
-        // of compounding.
-        Material colorToChangeTo = renderer.material;
+        // The blend starts from the line's own material; as that is the material being changed, each
+        // frame blends on from the last.
+        Material startMaterial = renderer.material;
 
         // The blend runs for about 2 seconds, with i/2 going from 0 to 1, and then the target
         // material is set exactly.
         while (i < 2)
         {
             i += Time.deltaTime;
-            renderer.material.Lerp(colorToChangeTo, materialToLerpTo, i / 2);
+            renderer.material.Lerp(startMaterial, materialToLerpTo, i / 2);
             yield return new WaitForEndOfFrame();            
         }
         renderer.material = materialToLerpTo;

@@ -137,13 +137,13 @@ public class PredeterminedSignalPath : BaseUsableObject
     {
         float i = 0;
 
-        Material colorToChangeTo = renderer.material;
+        Material startMaterial = renderer.material;
         
         // The blend runs about 2 seconds, then the final material is assigned exactly.
         while (i < 2)
         {
             i += Time.deltaTime;
-            renderer.material.Lerp(colorToChangeTo, materialToLerpTo, i/2);
+            renderer.material.Lerp(startMaterial, materialToLerpTo, i/2);
             yield return new WaitForEndOfFrame();            
         }
         renderer.material = materialToLerpTo;

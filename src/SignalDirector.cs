@@ -247,12 +247,12 @@ public class SignalDirector : BaseUsableObject
     {
         float i = 0;
 
-        Material colorToChangeTo = renderer.material;
+        Material startMaterial = renderer.material;
         
         while (i < 2)
         {
             i += Time.deltaTime;
-            renderer.material.Lerp(colorToChangeTo, materialToLerpTo, i/2);
+            renderer.material.Lerp(startMaterial, materialToLerpTo, i/2);
             yield return new WaitForEndOfFrame();            
         }
         renderer.material = materialToLerpTo;
