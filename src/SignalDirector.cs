@@ -138,7 +138,7 @@ public class SignalDirector : BaseUsableObject
             else
             {
                 // Collapsing the line to zero length hides the beam while the director is off.
-                lineRend.SetPosition(1, new Vector3(0, 0, 0));
+                lineRend.SetPosition(1, Vector3.zero);
             }
         }
 
